@@ -1,0 +1,50 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MenuManager : MonoBehaviour {
+
+    public GameObject languajeCanvas;
+    public GameObject mainCanvas;
+    public Button playBtn;
+    public Sprite playES;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+    public void GoMain()
+    {
+        languajeCanvas.SetActive(false);
+        mainCanvas.SetActive(true);
+        
+    }
+
+    public void SelectLang(string languaje)
+    {
+        // The stored code becomes a resource-name suffix, so it must match the text asset names
+        // exactly.
+        GameController.languaje = languaje;
+        if(languaje == "-es")
+            playBtn.image.sprite = playES;
+
+        GoMain();
+    }
+
+    public void GoLangScreen()
+    {
+        languajeCanvas.SetActive(true);
+        mainCanvas.SetActive(false);
+    }
+
+    public void Play()
+    {
+        // Loads the scene at build index 1.
+        Application.LoadLevel(1);
+    }
+}
