@@ -104,6 +104,7 @@ public static class Player
             new GameObject(key).transform.SetParent(ui.enviromentObjects.transform);
         foreach (Component hidden in new Component[] { ui.UIDialog.transform, ui.otherCharacter.transform, ui.playTime, ui.fadeINChar, ui.fadeOUTchar, ui.endingText })
             hidden.gameObject.SetActive(false);
+        ui.fadeINChar.alpha = 0;
         manager = ui;
     }
 

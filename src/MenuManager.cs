@@ -7,10 +7,11 @@ public class MenuManager : MonoBehaviour {
     public GameObject mainCanvas;
     public Button playBtn;
     public Sprite playES;
+    private Sprite playEN;
 
 	// Use this for initialization
 	void Start () {
-	
+        playEN = playBtn.image.sprite;
 	}
 	
 	// Update is called once per frame
@@ -30,8 +31,7 @@ public class MenuManager : MonoBehaviour {
         // The stored code becomes a resource-name suffix, so it must match the text asset names
         // exactly.
         GameController.languaje = languaje;
-        if(languaje == "-es")
-            playBtn.image.sprite = playES;
+        playBtn.image.sprite = languaje == "-es" ? playES : playEN;
 
         GoMain();
     }

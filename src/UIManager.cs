@@ -387,8 +387,7 @@ public class UIManager : MonoBehaviour {
         if (songIndex != 2)
         {
             fadeOUTchar.GetComponent<Image>().CrossFadeAlpha(0, 6, true);
-            // CrossFadeAlpha takes alpha from 0 to 1, so 255 simply means fully opaque.
-            fadeINChar.GetComponent<Image>().CrossFadeAlpha(255, 6, true);
+            fadeINChar.GetComponent<Image>().CrossFadeAlpha(1, 6, true);
         }
         fadingBackground.CrossFadeAlpha(0, 6, true);
         // This must run before writingEnding is set, because it resets dialogIndex to 0 as the

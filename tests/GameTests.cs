@@ -128,10 +128,10 @@ public class CampfireTests
     }
 
     [Theory]
-    [InlineData(1, "songWater", "fadeINChar [oldBard]\nfadeOUTchar [fadeOUTchar] alpha 0\n", "and the animals slept.")]
-    [InlineData(2, "songEarth", "playTime [playTime]\nfadeOUTchar [fadeOUTchar]\n", "the fire never went out.")]
-    [InlineData(3, "songFire", "fadeINChar [youngBard]\nfadeOUTchar [fadeOUTchar] alpha 0\n", "stood up to play again.")]
-    public void ASongTypesItsEndingOneCharacterAFrame(int song, string clip, string bards, string ending)
+    [InlineData(1, "songWater", 0.5f, "fadeINChar [oldBard]\nfadeOUTchar [fadeOUTchar] alpha 0\n", "and the animals slept.")]
+    [InlineData(2, "songEarth", 0f, "playTime [playTime]\nfadeOUTchar [fadeOUTchar]\n", "the fire never went out.")]
+    [InlineData(3, "songFire", 0.5f, "fadeINChar [youngBard]\nfadeOUTchar [fadeOUTchar] alpha 0\n", "stood up to play again.")]
+    public void ASongTypesItsEndingOneCharacterAFrame(int song, string clip, float bardInHalfway, string bards, string ending)
     {
         MeetTheFive();
         Player.Step("Examine PLAYTIME");
@@ -139,6 +139,10 @@ public class CampfireTests
         Engine.Frame("Fire1", () => ui.PlaySong(song));
         Engine.Frame(null, null);
         Assert.Equal("Th", ui.endingText.text);
+        // The bard fades in over six seconds: halfway after three.
+        for (int i = 0; i < 178; i++)
+            Engine.Frame(null, null);
+        Assert.Equal(bardInHalfway, ui.fadeINChar.alpha, 2);
         string screen = Player.Step("click");
         Assert.Contains("UIManager playing " + clip, screen);
         Assert.Contains(bards, screen);

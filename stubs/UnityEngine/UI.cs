@@ -11,17 +11,30 @@ namespace UnityEngine.UI
     public class Image : Component
     {
         public Sprite sprite;
-        public float alpha = 1;
+        private float fadeFrom = 1, fadeTo = 1, fadeStart, fadeDuration;
+
+        // The alpha shown, between 0 and 1, as it goes from where a fade began to its target.
+        public float alpha
+        {
+            get
+            {
+                float done = fadeDuration <= 0 ? 1 : Math.Clamp((Engine.time - fadeStart) / fadeDuration, 0, 1);
+                return Math.Clamp(fadeFrom + (fadeTo - fadeFrom) * done, 0, 1);
+            }
+            set { fadeFrom = fadeTo = value; }
+        }
 
         // No renderer, so there is no size to take.
         public void SetNativeSize()
         {
         }
 
-        // No renderer either: it keeps the alpha it fades to, which is between 0 and 1.
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
-            this.alpha = Math.Clamp(alpha, 0, 1);
+            fadeFrom = this.alpha;
+            fadeTo = alpha;
+            fadeStart = Engine.time;
+            fadeDuration = duration;
         }
     }
 

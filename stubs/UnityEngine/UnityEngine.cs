@@ -182,6 +182,8 @@ namespace UnityEngine
     {
         public static Action<int> LoadScene;
         internal static readonly List<GameObject> objects = new List<GameObject>();
+        // Seconds since the player started, at 60 frames a second.
+        internal static float time;
 
         public static IEnumerable<GameObject> Objects { get { return objects; } }
 
@@ -202,6 +204,7 @@ namespace UnityEngine
                 Call(behaviour, "Update");
             }
             Input.released = null;
+            time += 1f / 60;
             Application.LoadPending();
         }
 
