@@ -98,8 +98,7 @@ public class UIManager : MonoBehaviour {
         UIDialog.SetActive(true);
         otherCharacter.SetActive(true);
 
-        // This instance is always replaced by the Resources.Load result below.
-        TextAsset txtAsset = new TextAsset();
+        TextAsset txtAsset;
 
         int ContadorPersonaje = 0;
         switch (personaje)//cambiar sprite del grupito
@@ -240,8 +239,7 @@ public class UIManager : MonoBehaviour {
     private string[] StringToLines(string file)
     {
         file.Trim();
-        string[] TmpLines = Regex.Split(file, "#");
-        return TmpLines;
+        return Regex.Split(file, "#");
     }
 
     // Update is called once per frame
@@ -386,8 +384,8 @@ public class UIManager : MonoBehaviour {
         UIDialog.SetActive(false);
         if (songIndex != 2)
         {
-            fadeOUTchar.GetComponent<Image>().CrossFadeAlpha(0, 6, true);
-            fadeINChar.GetComponent<Image>().CrossFadeAlpha(1, 6, true);
+            fadeOUTchar.CrossFadeAlpha(0, 6, true);
+            fadeINChar.CrossFadeAlpha(1, 6, true);
         }
         fadingBackground.CrossFadeAlpha(0, 6, true);
         // This must run before writingEnding is set, because it resets dialogIndex to 0 as the

@@ -118,10 +118,6 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset()
-        {
-        }
-
         internal TextAsset(string text)
         {
             this.text = text;
