@@ -461,27 +461,27 @@ public class UIManager : MonoBehaviour {
         txtAsset = Resources.Load("ObjectLists" + GameController.languaje, typeof(TextAsset)) as TextAsset;
 
         string[] lines = StringToLines(txtAsset.text);
-        string ending = "";
+        string endingKey = "";
 
         // "FIRENDING" must match the key in the file exactly as spelled here. An unmatched key
         // leaves endingString unchanged.
         switch (endingIndex)
         {
             case 1:
-                ending = "WATERENDING";
+                endingKey = "WATERENDING";
                 break;
             case 2:
-                ending = "EARTHENDING";
+                endingKey = "EARTHENDING";
                 break;
             case 3:
-                ending = "FIRENDING";
+                endingKey = "FIRENDING";
                 break;
         }
 
         int i = 0;
         while (i < lines.Length)
         {
-            if (lines[i].Trim('\r', '\n') == ending)
+            if (lines[i].Trim('\r', '\n') == endingKey)
             {
                 endingString = lines[i + 1];
                 return;
